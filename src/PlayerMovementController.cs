@@ -174,7 +174,7 @@ public class PlayerMovementController : MonoBehaviour
 			_jump_released_during_buffer = false;
 		}
 		//When we release the jump button
-		if (InputManager.JumpWasPressed)
+		if (InputManager.JumpWasReleased)
 		{
 			if (_jump_buffer_timer > 0f)
 			{
