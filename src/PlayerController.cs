@@ -88,4 +88,22 @@ public class PlayerController : MonoBehaviour
 
 		player_movement.IsHoldingItem ( false );
 	}
+
+	// An item tagged "Item" that enters the player's trigger is the item they can grab
+	private void OnTriggerEnter2D(Collider2D collision)
+	{
+		if (collision.CompareTag ( "Item" ))
+		{
+			itemToGrab = collision.gameObject;
+		}
+	}
+
+	// When that item leaves, including when grabbing it disables its colliders, there is none to grab
+	private void OnTriggerExit2D(Collider2D collision)
+	{
+		if (collision.gameObject == itemToGrab)
+		{
+			itemToGrab = null;
+		}
+	}
 }
