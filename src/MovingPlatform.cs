@@ -51,6 +51,7 @@ public class MovingPlatform : MonoBehaviour
 
         // The loop stops within 0.01, so the position is snapped to land exactly on the target.
         platform.position = target.position;
+        PlayerMovement.Instance.enabled = true;
         movingToEnd = !movingToEnd;
         isMoving = false;
     }
