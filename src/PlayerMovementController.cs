@@ -291,30 +291,30 @@ public class PlayerMovementController : MonoBehaviour
 						}
 					}
 				}
+
+				//Gravity on ascent
+				else
+				{
+					VerticalVelocity += MoveStats.Gravity * Time.fixedDeltaTime;
+					if (_is_past_apex_threshold)
+					{
+						_is_past_apex_threshold = false;
+					}
+				}
 			}
 
 			//Gravity on descent
-			else
+			else if (!_is_fast_falling)
 			{
-				VerticalVelocity += MoveStats.Gravity * Time.fixedDeltaTime;
-				if (_is_past_apex_threshold)
-				{
-					_is_past_apex_threshold = false;
-				}
+				VerticalVelocity += MoveStats.Gravity * MoveStats.GravityOnReleaseMultiplier * Time.fixedDeltaTime;
 			}
-		}
 
-		//Release gravity while not jumping
-		else if (!_is_fast_falling)
-		{
-			VerticalVelocity += MoveStats.Gravity * MoveStats.GravityOnReleaseMultiplier * Time.fixedDeltaTime;
-		}
-
-		else if (VerticalVelocity < 0f)
-		{
-			if (!_is_falling)
+			else if (VerticalVelocity < 0f)
 			{
-				_is_falling = true;
+				if (!_is_falling)
+				{
+					_is_falling = true;
+				}
 			}
 		}
 

@@ -217,13 +217,15 @@ public class LevelTests
         Press(KeyCode.Space);
         Frames(2);
         Assert.True(SecondY > -19.4f);
-        Press(KeyCode.Space);
+        Frames(1, KeyCode.Space);
         Assert.Equal(L.SecondMovement.MoveStats.InitialJumpVelocity, L.SecondMovement.VerticalVelocity);
-        Frames(5);
-        Press(KeyCode.Space);
+        Frames(6);
+        Frames(1, KeyCode.Space);
         Assert.True(L.SecondMovement.VerticalVelocity < L.SecondMovement.MoveStats.InitialJumpVelocity);
         Frames(80);
         Assert.Equal(-19.5f, SecondY, 3);
+        // Standing keeps the value set on landing.
+        Assert.Equal(Physics2D.gravity.y, L.SecondMovement.VerticalVelocity);
     }
 
     // The second player's highest point above the ground for a jump with Space held that many frames.
@@ -246,6 +248,8 @@ public class LevelTests
         float tap = Climb(1);
         Assert.True(tap > 0f);
         Assert.True(Climb(15) > tap + 1f);
+        // Held for good, the jump still reaches its top and comes down.
+        Assert.True(Climb(60) < 2f);
     }
 
     [Fact]
