@@ -248,7 +248,7 @@ public class LevelTests
         float tap = Climb(1);
         Assert.True(tap > 0f);
         Assert.True(Climb(15) > tap + 1f);
-        // Held for good, the jump still reaches its top and comes down.
+        // Held long past its top, the jump still comes down.
         Assert.True(Climb(60) < 2f);
     }
 
