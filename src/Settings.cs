@@ -46,7 +46,7 @@ public class Settings : MonoBehaviour
         QualityDropdown.ClearOptions();
         // The quality index is a position in QualitySettings.names, so the dropdown order must
         // match that array.
-        QualityDropdown.AddOptions(Enumerable.ToList<string>(QualitySettings.names));
+        QualityDropdown.AddOptions(QualitySettings.names.ToList());
 
         if (PlayerPrefs.HasKey("Quality"))
         {
